@@ -94,7 +94,7 @@ public class MainMenuScreen : MonoBehaviour
     {
         _ui.RenderCenteredLabel("Cubic Roll",
             TitleWidth, TitleHeight, top,
-            align: TextAnchor.MiddleCenter, fontSize: FontSize.VeryLarge, style: 2);
+            TextAnchor.MiddleCenter, FontSize.VeryLarge, 2);
     }
 
     private void RenderPlayButton(float top)

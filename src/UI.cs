@@ -114,9 +114,9 @@ public class UI : MonoBehaviour
         GUI.Box(new Rect(left, top, width, height), string.Empty, style);
     }
 
-    public bool RenderCenteredButton(string text, float width, float height, float top, float centerOffset)
+    public bool RenderCenteredButton(string text, float width, float height, float top, float offset = 0.0f)
     {
-        var left = _screenWidth/2.0f - width/2.0f + centerOffset;
+        var left = _screenWidth/2.0f - width/2.0f + offset;
         if (top < 0.0f) top = _screenHeight - height + top;
         return GUI.Button(new Rect(left, top, width, height), text, Skin.button);
     }

@@ -32,6 +32,13 @@ namespace JetBrains.Annotations
     public sealed class InvokerParameterNameAttribute : Attribute { }
 
     /// <summary>
+    /// Marks a symbol that is used without a visible reference, such as an engine message or a
+    /// field set in a scene.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+    public sealed class UsedImplicitlyAttribute : Attribute { }
+
+    /// <summary>
     /// Required defaults to true through the parameterless constructor.
     /// </summary>
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
@@ -130,6 +137,12 @@ namespace JetBrains.Annotations
         {
         }
     }
+
+    /// <summary>
+    /// Not sealed, since the MVC view attributes below derive from it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class PathReferenceAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Parameter)]
     public sealed class AspMvcMasterAttribute : Attribute { }
