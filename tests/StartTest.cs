@@ -25,6 +25,14 @@ public abstract class StartTest : IDisposable
     }
 
     /// <summary>
+    /// All that the run has printed so far.
+    /// </summary>
+    protected string Printed
+    {
+        get { return _out.ToString(); }
+    }
+
+    /// <summary>
     /// Starts at the menu, as the README's start command does.
     /// </summary>
     protected string Start()
@@ -54,17 +62,17 @@ public abstract class StartTest : IDisposable
     }
 
     /// <summary>
-    /// Plays as a careful player would, until the cube dies or has played the time given: before
+    /// Plays as a careful player would, until the cube dies or the test says stop: before
     /// each turn of the track it rolls the cube onto the face that faces the next segment, where
     /// the cube meets the turn and climbs, and where the segment's cooler lies.
     /// </summary>
-    protected void Steer(float untilPlayTime = float.MaxValue)
+    protected void Steer(Func<bool> stop)
     {
         var player = Player.Instance;
         var gyro = GameObject.Find("PlayerGyro").transform;
         var track = Track.Instance.transform;
         var idleUntil = 0f;
-        while (player.collider.enabled && player.PlayTime < untilPlayTime) {
+        while (player.collider.enabled && !stop() && player.PlayTime < 100f) {
             Engine.Frame();
             var position = player.transform.position;
             if (Time.time < idleUntil || (position - Round(position)).magnitude > 0.05f) continue;
