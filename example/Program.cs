@@ -12,8 +12,6 @@ public static class Program
 {
     public static void Main()
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Console.Write(Start());
         string line;
         while (!Engine.Quitting && (line = Console.ReadLine()) != null) {
@@ -27,6 +25,7 @@ public static class Program
     /// </summary>
     public static string Start()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Register();
         Engine.Quitting = false;
         Application.LoadLevel("Menu");

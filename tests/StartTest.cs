@@ -12,8 +12,12 @@ public abstract class StartTest : IDisposable
     private readonly StringWriter _out = new StringWriter();
     protected readonly string PrefsFile = Path.GetTempFileName();
 
+    /// <summary>
+    /// Each test is a new run, so the shade colour that a round may leave red starts black again.
+    /// </summary>
     protected StartTest()
     {
+        UI.ShadeColor = ShadeColor.Black;
         PlayerPrefs.FilePath = PrefsFile;
         Engine.Log = _out;
     }
