@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
+        MiddleLeft, MiddleCenter, MiddleRight
     }
 
     public static class Screen

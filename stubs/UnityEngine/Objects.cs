@@ -142,7 +142,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public Renderer renderer { get { return gameObject.renderer; } }
         public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
-        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>() where T : Component
         {
