@@ -80,13 +80,13 @@ namespace UnityEngine
 
             List<MonoBehaviour> toStart;
             while ((toStart = Behaviours().Where(b => !b.Started).ToList()).Count > 0) {
-                foreach (var behaviour in toStart.Where(b => b.enabled && !b.Started)) {
+                foreach (var behaviour in toStart.Where(b => b.enabled)) {
                     behaviour.Started = true;
                     Send(behaviour, "Start");
                 }
             }
             foreach (var behaviour in Behaviours().Where(b => b.Started).ToList()) {
-                if (behaviour.enabled && behaviour != null) Send(behaviour, "Update");
+                if (behaviour.enabled) Send(behaviour, "Update");
             }
             CheckTriggers();
             DrawGUI();
@@ -148,7 +148,7 @@ namespace UnityEngine
                 GUI.Draw("image", image.pixelInset, null, texture != null ? texture.GetPixel(0, 0) : Color.white);
             }
             foreach (var behaviour in Behaviours().Where(b => b.Started).ToList()) {
-                if (behaviour.enabled && behaviour != null) Send(behaviour, "OnGUI");
+                if (behaviour.enabled) Send(behaviour, "OnGUI");
             }
             Screen = Drawing;
         }
