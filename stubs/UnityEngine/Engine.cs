@@ -15,6 +15,10 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider, Collider)> _overlaps = new HashSet<(Collider, Collider)>();
         internal static readonly List<GameObject> Objects = new List<GameObject>();
+        internal static IEnumerable<Component> Components
+        {
+            get { return Objects.SelectMany(o => o.Components); }
+        }
         internal static readonly List<Object> ToDestroy = new List<Object>();
         internal static List<Drawn> Drawing = new List<Drawn>();
         internal static string PendingLevel;
@@ -99,7 +103,7 @@ namespace UnityEngine
 
         private static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return Objects.SelectMany(o => o.Components).OfType<MonoBehaviour>().Where(b => b.enabled);
+            return Components.OfType<MonoBehaviour>().Where(b => b.enabled);
         }
 
         private static void Send(Component component, string message, params object[] args)
@@ -121,7 +125,7 @@ namespace UnityEngine
         /// </summary>
         private static void CheckTriggers()
         {
-            var colliders = Objects.SelectMany(o => o.Components).OfType<Collider>().Where(c => c.Live).ToList();
+            var colliders = Components.OfType<Collider>().Where(c => c.Live).ToList();
             var overlaps = new HashSet<(Collider, Collider)>();
             foreach (var trigger in colliders.Where(c => c.isTrigger)) {
                 foreach (var other in colliders) {
@@ -143,7 +147,7 @@ namespace UnityEngine
         {
             Drawing = new List<Drawn>();
             GUI.color = Color.white;
-            foreach (var image in Objects.SelectMany(o => o.Components).OfType<GUITexture>().Where(t => t.enabled)) {
+            foreach (var image in Components.OfType<GUITexture>().Where(t => t.enabled)) {
                 var texture = image.texture as Texture2D;
                 GUI.Draw("image", image.pixelInset, null, texture != null ? texture.GetPixel(0, 0) : Color.white);
             }

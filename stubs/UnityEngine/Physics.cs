@@ -56,7 +56,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit {distance = float.MaxValue};
             var dir = direction.normalized;
-            foreach (var collider in Engine.Objects.SelectMany(o => o.Components).OfType<Collider>()) {
+            foreach (var collider in Engine.Components.OfType<Collider>()) {
                 if (!collider.Live || collider.isTrigger) continue;
                 var distance = Enter(collider.bounds, origin, dir);
                 if (distance <= maxDistance && distance < hitInfo.distance) {

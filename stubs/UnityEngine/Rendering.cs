@@ -46,7 +46,7 @@ namespace UnityEngine
         {
             get
             {
-                return Engine.Objects.SelectMany(o => o.Components).OfType<Camera>()
+                return Engine.Components.OfType<Camera>()
                     .FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
             }
         }
