@@ -132,15 +132,18 @@ namespace UnityEngine
                     if (other.gameObject == trigger.gameObject || !trigger.Overlaps(other)) continue;
                     overlaps.Add((trigger, other));
                     if (_overlaps.Contains((trigger, other))) continue;
-                    foreach (var behaviour in trigger.gameObject.Components.OfType<MonoBehaviour>().Where(b => b.enabled)) {
-                        Send(behaviour, "OnTriggerEnter", other);
-                    }
-                    foreach (var behaviour in other.gameObject.Components.OfType<MonoBehaviour>().Where(b => b.enabled)) {
-                        Send(behaviour, "OnTriggerEnter", trigger);
-                    }
+                    SendTriggerEnter(trigger, other);
+                    SendTriggerEnter(other, trigger);
                 }
             }
             _overlaps = overlaps;
+        }
+
+        private static void SendTriggerEnter(Collider to, Collider other)
+        {
+            foreach (var behaviour in to.gameObject.Components.OfType<MonoBehaviour>().Where(b => b.enabled)) {
+                Send(behaviour, "OnTriggerEnter", other);
+            }
         }
 
         private static void DrawGUI()
@@ -148,8 +151,7 @@ namespace UnityEngine
             Drawing = new List<Drawn>();
             GUI.color = Color.white;
             foreach (var image in Components.OfType<GUITexture>().Where(t => t.enabled)) {
-                var texture = image.texture as Texture2D;
-                GUI.Draw("image", image.pixelInset, null, texture != null ? texture.GetPixel(0, 0) : Color.white);
+                GUI.Draw("image", image.pixelInset, null, GUI.ColorOf(image.texture));
             }
             foreach (var behaviour in Behaviours().Where(b => b.Started).ToList()) {
                 if (behaviour.enabled) Send(behaviour, "OnGUI");

@@ -117,8 +117,13 @@ namespace UnityEngine
 
         public static void DrawTexture(Rect position, Texture image)
         {
+            Draw("texture", position, null, ColorOf(image));
+        }
+
+        internal static Color ColorOf(Texture image)
+        {
             var texture = image as Texture2D;
-            Draw("texture", position, null, texture != null ? texture.GetPixel(0, 0) : Color.white);
+            return texture != null ? texture.GetPixel(0, 0) : Color.white;
         }
 
         internal static void Draw(string kind, Rect position, string text, Color tint)

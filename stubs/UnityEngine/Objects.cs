@@ -29,7 +29,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.Components.OfType<T>().FirstOrDefault(c => c != null);
+            return Engine.Components.OfType<T>().FirstOrDefault();
         }
 
         /// <summary>
