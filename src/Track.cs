@@ -190,7 +190,7 @@ public class Track : MonoBehaviour
             return;
         }
 
-        var nextIdx = Random.Range(0, _directionMap[_direction].Count() - 1);
+        var nextIdx = Random.Range(0, _directionMap[_direction].Count());
         // Turns are chosen one segment ahead, so the current segment already knows the next
         // direction for cooler placement.
         _direction = _nextDirection;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -45,6 +46,21 @@ public class RoundTests : StartTest
         Assert.Equal(11, live.Count);
         var cooler = GameObject.Find("Cooler0").transform.position;
         Assert.Contains(live, b => b.position.x >= 1f && Mathf.Abs((b.position - cooler).magnitude - 1f) < 0.01f);
+    }
+
+    [Fact]
+    public void TrackTurnsAnyOfTheFourWaysAside()
+    {
+        StartRound();
+        var turns = new List<Vector3>();
+        for (var round = 0; round < 5; round++) {
+            Type("wait 5");
+            // The second segment runs along X from (1, 0, 9); its cooler lies towards the next turn.
+            var cooler = GameObject.Find("Cooler0").transform.position;
+            turns.Add(new Vector3(0f, cooler.y, cooler.z - 9f));
+            Type("key Return", "wait 1.5", "key Space");
+        }
+        Assert.Equal(4, turns.Distinct().Count());
     }
 
     [Fact]
@@ -135,7 +151,7 @@ public class RoundTests : StartTest
         Steer(() => false);
         var screen = Type("wait 1.5");
         Assert.Contains("shade: red (alpha 0.50)\nlabel: Overheat!\n", screen);
-        Assert.Contains("label: Gathered coolers\nlabel: 4 / 100.00%\n", screen);
+        Assert.Contains("label: Gathered coolers\nlabel: 6 / 100.00%\n", screen);
     }
 
     [Fact]
