@@ -153,6 +153,14 @@ public class UI : MonoBehaviour
 
 
     [UsedImplicitly]
+    private void Awake()
+    {
+        // Awake runs before any Start, so other screens that lay out in Start see the size.
+        _screenWidth = Screen.width;
+        _screenHeight = Screen.height;
+    }
+
+    [UsedImplicitly]
     private void Start()
     {
         // Loads the "Main" skin from a Resources folder. Resources.Load gives null when it is not
@@ -180,10 +188,10 @@ public class UI : MonoBehaviour
     
 
     /// <summary>
-    /// Captured once at construction, so later resolution changes are not seen.
+    /// Captured once in Awake, so later resolution changes are not seen.
     /// </summary>
-    private readonly int _screenWidth = Screen.width;
-    private readonly int _screenHeight = Screen.height;
+    private int _screenWidth;
+    private int _screenHeight;
     private GUIStyle _veryLargeLabelStyle;
     private GUIStyle _largeLabelStyle;
     private GUIStyle _normalLabelStyle;

@@ -106,7 +106,7 @@ namespace UnityEngine
             return Components.OfType<MonoBehaviour>().Where(b => b.enabled);
         }
 
-        private static void Send(Component component, string message, params object[] args)
+        internal static void Send(Component component, string message, params object[] args)
         {
             var type = component.GetType();
             if (!Messages.TryGetValue((type, message), out var method)) {

@@ -102,6 +102,7 @@ namespace UnityEngine
             var component = Activator.CreateInstance<T>();
             component.gameObject = this;
             Components.Add(component);
+            if (component is MonoBehaviour) Engine.Send(component, "Awake");
             return component;
         }
 
@@ -167,8 +168,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The engine calls its messages (Start, Update, OnGUI, OnTriggerEnter), private methods found
-    /// by name, from Engine.Frame.
+    /// The engine calls its messages, private methods found by name: Awake from AddComponent, and
+    /// Start, Update, OnGUI and OnTriggerEnter from Engine.Frame.
     /// </summary>
     public class MonoBehaviour : Behaviour
     {
