@@ -127,7 +127,7 @@ public class GameOverScreen : MonoBehaviour
 	/// </summary>
 	private float CalculateHeight()
 	{
-		return 2 * _lineHeight + SpaceBetweenTextLines + _titleHeight + SpaceAfterTitle + SpaceBeforeButtons + ButtonHeight;
+		return 2 * _lineHeight + SpaceBetweenTextLines + _titleHeight + SpaceAfterTitle + SpaceBeforeButtons + VerticalSpaceBetweenButtons + ButtonHeight;
 	}
 	
 	private void RenderRestartButton (float top)
@@ -213,8 +213,8 @@ public class GameOverScreen : MonoBehaviour
 			string.Format("{0:D} / {1:F}%", _playerStats.LastMistakesCount, _playerStats.LastMistakesPercent),
 			TextWidth, _lineHeight, top, TextAnchor.MiddleRight, FontSize.Normal, 2);
 		// The pulse timer lives in a draw method, and OnGUI can run several times per frame, so it
-		// may advance faster than the frame rate. It wraps at 2π to keep the float small.
-		_t += Time.deltaTime;
+		// advances on the repaint alone. It wraps at 2π to keep the float small.
+		if (Event.current.type == EventType.Repaint) _t += Time.deltaTime;
 		if (_t >= 2.0 * Mathf.PI)
 		{
 		    _t = 0f;

@@ -130,8 +130,9 @@ public class HUD : MonoBehaviour
 	
 	private void RenderMistakes()
 	{
-		// Checks only green. Blue rises in step with it, so both reach white together.
-		if (_mistakesLabelColor.g < 1f)
+		// Checks only green. Blue rises in step with it, so both reach white together. It steps on
+		// the repaint alone, once a frame, as OnGUI also runs for other events.
+		if (_mistakesLabelColor.g < 1f && Event.current.type == EventType.Repaint)
 		{
 			float colorDelta = Time.deltaTime * MistakeColorSpeed;
 			_mistakesLabelColor.g += colorDelta;

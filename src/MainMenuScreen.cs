@@ -64,8 +64,8 @@ public class MainMenuScreen : MonoBehaviour
     private void OnGUI()
     {
         // Alpha keeps growing past 1 with no clamp, so at speed 1 the menu is fully shown one
-        // second after it starts drawing.
-        _alpha += Time.deltaTime * AlphaSpeed;
+        // second after it starts drawing. It grows on the repaint alone, once a frame.
+        if (Event.current.type == EventType.Repaint) _alpha += Time.deltaTime * AlphaSpeed;
         // The previous GUI alpha is restored at the end so other OnGUI code is not left drawn at
         // this menu's alpha.
         var oldAlpha = GUI.color.a;

@@ -7,7 +7,7 @@ public class StatisticsScreen : MonoBehaviour
     private const float SpaceAfterTitle = 50.0f;
     private const float SpaceBetweenTextLines = 0.0f;
     private const float SpaceBeforeButtons = 40.0f;
-    private const int RowsCount = 10; // for height calculation only
+    private const int RowsCount = 9; // for height calculation only
     private const float ButtonHeight = 70.0f;
     private const float ButtonWidth = 150.0f;
 

@@ -17,6 +17,20 @@ namespace UnityEngine
         public static int height { get { return 720; } }
     }
 
+    public enum EventType
+    {
+        Repaint
+    }
+
+    /// <summary>
+    /// The GUI event that OnGUI handles. The stand-in runs OnGUI once a frame, for its repaint.
+    /// </summary>
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type { get { return EventType.Repaint; } }
+    }
+
     public class GUIContent
     {
         public GUIContent(string text)
