@@ -32,7 +32,7 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Seconds the cooler tint lasts after a pickup.
     /// </summary>
-    private const float MaxCoodownTimer = 0.5f;
+    private const float MaxCooldownTimer = 0.5f;
 
     public event Action AlmostDied = () => { };
     public event Action<GameObject, GameObject> TrackBlockChanged = delegate { };
@@ -176,7 +176,7 @@ public class Player : MonoBehaviour
         if (other.CompareTag("Cooler")) {
             // Each cooler removes 20% of the current heat: 8 seconds of heat becomes 6.4.
             _overheat *= 0.8f;
-            _cooldownTimer = MaxCoodownTimer;
+            _cooldownTimer = MaxCooldownTimer;
             GatheredCount++;
             _sound.PlayGatherSound();
             GatheredCooler();
@@ -221,7 +221,7 @@ public class Player : MonoBehaviour
         var color = renderer.material.color;
         // coef falls from 1 to 0 over half a second after a pickup. At 1 red and green are 0 and
         // blue is doubled; once it is 0, green and blue fade as heat rises.
-        var coef = _cooldownTimer / MaxCoodownTimer;
+        var coef = _cooldownTimer / MaxCooldownTimer;
         color.r = 1.0f - coef;
         color.g = (1.0f - Overheat) * (1.0f - coef);
         color.b = (1.0f - Overheat) * (1.0f + coef);

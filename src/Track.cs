@@ -27,7 +27,7 @@ public class Track : MonoBehaviour
     /// <summary>
     /// Starts true, so the first segment never gets a cooler.
     /// </summary>
-    private bool _coolerPlacedOnThisSergment = true;
+    private bool _coolerPlacedOnThisSegment = true;
     private int _coolerBlockIdx;
     private readonly List<GameObject> _blocks = new List<GameObject>();
 
@@ -126,7 +126,7 @@ public class Track : MonoBehaviour
 
                 if (_totalBlocksCount > 0)
                 {
-                    _coolerPlacedOnThisSergment = false;
+                    _coolerPlacedOnThisSegment = false;
                     // The int Range excludes its maximum. For length 6.5 the cooler index is 1 to
                     // 4, never the first block.
                     _coolerBlockIdx = Random.Range(1, (int) _segmentLength - 1);
@@ -144,12 +144,12 @@ public class Track : MonoBehaviour
 
             // The count was already incremented, so subtracting 1 gives the zero-based index of
             // the block just placed.
-            if (!_coolerPlacedOnThisSergment && _blocksSinceLastTurn - 1 == _coolerBlockIdx)
+            if (!_coolerPlacedOnThisSegment && _blocksSinceLastTurn - 1 == _coolerBlockIdx)
             {
                 if (!Decorative) PlaceCooler();
                 // Decorative tracks still mark the cooler as placed, so the segment state advances
                 // the same way.
-                _coolerPlacedOnThisSergment = true;
+                _coolerPlacedOnThisSegment = true;
             }
         }
     }
