@@ -50,8 +50,8 @@ public class GameOverScreen : MonoBehaviour
 	/// </summary>
 	public static void Create(bool overheat)
 	{
-		GameOverScreen limit = GameObject.Find("Holder").AddComponent<GameOverScreen>();
-		limit._overheat = overheat;
+		GameOverScreen screen = GameObject.Find("Holder").AddComponent<GameOverScreen>();
+		screen._overheat = overheat;
 	}
 
 	#endregion
