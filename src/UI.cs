@@ -63,9 +63,9 @@ public class UI : MonoBehaviour
     {
         switch (color)
         {
-            case global::ShadeColor.Black:
+            case ShadeColor.Black:
                 return _blackPixel;
-            case global::ShadeColor.Red:
+            case ShadeColor.Red:
                 return _redPixel;
             // Values outside the enum fall back to black.
             default:
