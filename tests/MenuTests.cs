@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu's jobs, each run from the start on typed commands.
+/// The menu, each case run from the start on typed commands.
 /// </summary>
 public class MenuTests : StartTest
 {

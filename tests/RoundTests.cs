@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A round's jobs, from the first key to the game-over screen and back, each run from the start.
+/// A round, from the first key to the game-over screen and back, each run from the start.
 /// </summary>
 public class RoundTests : StartTest
 {

@@ -4,7 +4,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The rules the jobs rest on that need no scene.
+/// The rules that need no scene.
 /// </summary>
 public class RulesTests
 {
